@@ -34,7 +34,7 @@ namespace BBLauncherGFWL
 			catch
 			{
 				// Releases the partly built form before the exception propagates.
-				base.Dispose(true);
+				this.Dispose(true);
 				throw;
 			}
 		}
