@@ -29,7 +29,7 @@ namespace BBLauncherGFWL
 				this.InitializeComponent();
 				this.timer2.Enabled = true;
 				this.m_GamePadManager = new GamePadManager();
-				this.m_GamePadManager.Initialize((HWND__*)((void*)this.Handle));
+				this.m_GamePadManager.Initialize((HWND__*)this.Handle);
 			}
 			catch
 			{
@@ -44,10 +44,9 @@ namespace BBLauncherGFWL
 			// The timer is stopped before the container is disposed, so no tick runs against
 			// disposed controls.
 			this.timer2.Enabled = false;
-			IContainer container = this.components;
-			if (container != null)
+			if (this.components != null)
 			{
-				container.Dispose();
+				this.components.Dispose();
 			}
 		}
 
@@ -107,15 +106,12 @@ namespace BBLauncherGFWL
 		/// </summary>
 		private unsafe void timer2_Tick(Object sender, EventArgs e)
 		{
-			GamePadManager manager = this.m_GamePadManager;
-			if (manager != null)
+			if (this.m_GamePadManager != null)
 			{
-				manager.Update();
+				this.m_GamePadManager.Update();
 			}
-			List<GamePadInfo>.Enumerator enumerator = this.m_GamePadManager.GetDevices().GetEnumerator();
-			while (enumerator.MoveNext())
+			foreach (GamePadInfo info in this.m_GamePadManager.GetDevices())
 			{
-				GamePadInfo info = enumerator.Current;
 				if (info.m_dwButtonTrigger != 0u)
 				{
 					Debug.WriteLine(string.Format("{0} controller selected.", new string((char*)((byte*)info.RefDeviceInstance() + 40))));

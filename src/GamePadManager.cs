@@ -19,13 +19,13 @@ namespace BBLauncherGFWL
 
 		internal unsafe GamePadInfo(DIDEVICEINSTANCE instance)
 		{
-			this.m_pDeviceInstance = (DIDEVICEINSTANCE*)((void*)Marshal.AllocHGlobal(sizeof(DIDEVICEINSTANCE)));
+			this.m_pDeviceInstance = (DIDEVICEINSTANCE*)Marshal.AllocHGlobal(sizeof(DIDEVICEINSTANCE));
 			*this.m_pDeviceInstance = instance;
 		}
 
 		unsafe ~GamePadInfo()
 		{
-			Marshal.FreeHGlobal((IntPtr)((void*)this.m_pDeviceInstance));
+			Marshal.FreeHGlobal((IntPtr)this.m_pDeviceInstance);
 		}
 
 		public unsafe DIDEVICEINSTANCE* RefDeviceInstance()
