@@ -114,7 +114,7 @@ namespace BBLauncherGFWL
 			{
 				if (info.m_dwButtonTrigger != 0u)
 				{
-					Debug.WriteLine(string.Format("{0} controller selected.", new string((char*)((byte*)info.RefDeviceInstance() + 40))));
+					Debug.WriteLine(string.Format("{0} controller selected.", new string(info.RefDeviceInstance()->tszInstanceName)));
 					base.Close();
 				}
 			}
