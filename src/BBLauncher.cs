@@ -120,13 +120,13 @@ namespace BBLauncherGFWL
 			}
 		}
 
-		public void SetGamePadManager(GamePadManager x)
+		public void SetGamePadManager(GamePadManager manager)
 		{
 		}
 
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool b)
+		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (b)
+			if (disposing)
 			{
 				try
 				{
@@ -300,9 +300,9 @@ internal class ConfigParser : IDisposable
 	private bool axis;
 	private int index;
 	
-	public unsafe ConfigParser(PADCONFIGDATA* x)
+	public unsafe ConfigParser(PADCONFIGDATA* data)
 	{
-		this.p = x;
+		this.p = data;
 	}
 	
 	protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -320,9 +320,9 @@ internal class AttachConfigParser : IDisposable
 	private unsafe PADATTACHDATA* p;
 	private int index;
 
-	public unsafe AttachConfigParser(PADATTACHDATA* x)
+	public unsafe AttachConfigParser(PADATTACHDATA* data)
 	{
-		this.p = x;
+		this.p = data;
 		this.index = -1;
 	}
 	
