@@ -251,7 +251,7 @@ internal class MultiLanguageResource : IDisposable
 	{
 		// The low 10 bits of the LANGID are the primary language, offset by 4 here; Japanese 0x11
 		// gives 17 - 4 = 13. Any unlisted language falls back to English.
-		switch ((Module1.GetUserDefaultUILanguage() & 1023) - 4)
+		switch ((NativeMethods.GetUserDefaultUILanguage() & 1023) - 4)
 		{
 		case 0:
 			return BBLANG.CHI;

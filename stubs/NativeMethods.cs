@@ -2,7 +2,7 @@
 // the current UI culture, which Mono takes from LANG (ja_JP gives 0x411, C the invariant 0x7f).
 using System.Globalization;
 
-internal static class Module1
+internal static class NativeMethods
 {
 	public static ushort GetUserDefaultUILanguage()
 	{
